@@ -13,6 +13,14 @@ public partial class AntAI : MonoBehaviour
 	/// lasts 1/60 s or longer.
 	/// </summary>
 	public float rotateSmooth = 60;
+	//The ant's body, turned to stand on the surface it touches.
+	public Transform antRotateParent;
+	CharacterController controller;
+	//Which way the ant turns, and the time left until it flips.
+	bool rotatePositive;
+	float trackTillTurn;
+	//Set from the last surface hit, antRotateParent eases toward it.
+	Quaternion targetRotation;
 	
 	void Start ()
 	{

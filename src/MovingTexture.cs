@@ -3,6 +3,12 @@ using UnityEngine;
 public partial class MovingTexture : MonoBehaviour 
 {
 	public float xSpeed = 1;
+	public float ySpeed = 0;
+	//The texture property to offset; _MainTex is the main texture.
+	public string textureString = "_MainTex";
+	//Accumulated offsets
+	float trackX;
+	float trackY;
 	
 	// Use this for initialization
 	void Start () 

@@ -2,6 +2,12 @@ using UnityEngine;
 
 public partial class PlayerScript : MonoBehaviour 
 {
+	//The Antana Transform, is attached to the head, and controls the antenas.
+	public Transform antenaTransform;
+	//The jaw is moved by look velocity only, with no head bob term.
+	public Transform jawTransform;
+	//This is the transform that controls the camera. This is the one that gets its FOV changed.
+	public Transform playerCamera;
 	//This is used to limit how much the head can swivel versus the antenas
 	public float headSwivelAmount = 1f;
 	CharacterController controller;
@@ -47,6 +53,7 @@ public partial class PlayerScript : MonoBehaviour
 	public float walkSmooth = 1f;
 	
 	Vector3 targetHorizontalMovement;
+	Vector3 horizontalMovement;
 	//Make SmoothDamp work
 	Vector3 movementV;
 	

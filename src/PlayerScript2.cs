@@ -65,6 +65,7 @@ public partial class PlayerScript2 : MonoBehaviour
 		public float walkSmooth = 1f;
 		
 		Vector3 targetHorizontalMovement;
+		Vector3 horizontalMovement;
 		//Make SmoothDamp work
 		Vector3 movementV;
 		

@@ -2,6 +2,10 @@ using UnityEngine;
 
 public partial class SkyCamera : MonoBehaviour 
 {
+	//The main camera, and its transform, found once in Start.
+	Camera mainCamera;
+	Transform cameraTransform;
+	
 	void Start () 
 	{
 		// Camera.main is looked up once here, so a main camera swapped in later is not followed.
