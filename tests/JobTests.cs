@@ -195,9 +195,9 @@ public class JobTests
 	[Fact]
 	public void AntStartsAtARandomHeadingTurnsSteadilyAndWalksForwardOnTheGround()
 	{
-		Program.Build(false);
+		Transform firstAnt = Program.Build(false).ant.transform;
 		Frames(1);
-		float first = Program.Heading(Engine.objects.Find(o => o.name == "Ant").transform);
+		float first = Program.Heading(firstAnt);
 		Transform ant = Program.Build(false).ant.transform;
 		Frames(1);
 		float start = Program.Heading(ant);
